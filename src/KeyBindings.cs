@@ -700,6 +700,8 @@ public static class KeyBindings
             { KeyType.InventorySlot7, inventorySlot7Keys },
             { KeyType.InventorySlot8, inventorySlot8Keys },
             { KeyType.InventorySlot9, inventorySlot9Keys },
+            { KeyType.InventorySlot10, inventorySlot10Keys },
+            { KeyType.InventorySlot11, inventorySlot11Keys },
             { KeyType.InventoryOpen, inventoryOpenKeys },
             { KeyType.InventoryClose, inventoryCloseKeys },
             { KeyType.InventoryQuickMoveModifier, inventoryQuickMoveModifierKeys },

@@ -128,6 +128,15 @@ public class KeyBindingsTests
     }
 
     [Fact]
+    public void EveryKeyTypeIsInTheMapSoItCanBeDisabled()
+    {
+        Assert.All(Enum.GetValues<KeyBindings.KeyType>(), keyType => Assert.True(KeyBindings.keyTypeToKeysMap.ContainsKey(keyType), keyType.ToString()));
+        Input.heldKeys.Add(KeyCode.Minus);
+        KeyBindings.DisableKeyType(KeyBindings.KeyType.InventorySlot10);
+        Assert.False(KeyBindings.inventorySlot10Keys.IsPressed());
+    }
+
+    [Fact]
     public void UnknownKeyTypeAndNeverDisabledKeyLogErrors()
     {
         Input.heldKeys.Add(KeyCode.Space);
