@@ -140,7 +140,7 @@ public static class KeyBindings
     }
 
     /// <summary>
-    /// Has no default keys, so it stays null unless set elsewhere. HumanReadable reports it as
+    /// Has no default keys, so it holds an empty array. HumanReadable reports it as
     /// "&lt;NOT SET&gt;".
     /// </summary>
     [UnchangeableKeyBinding()]
