@@ -19,8 +19,7 @@ public static class KeyBindings
     /// </summary>
     public enum KeyType
     {
-        Empty = 100
-        ,
+        Empty = 100,
         InteractionPrimary = 200,
         InteractionSecondary = 201, 
         InteractionMiddle = 202,
