@@ -572,8 +572,7 @@ public static class KeyBindings
                 // An attribute with no arguments, such as the alerter's, gives an empty array.
                 // HumanReadable shows that as "<NOT SET>", and the press checks always return
                 // false for it.
-                KeyCode[] defaultValues = fieldInfo.GetCustomAttribute<KeyBindingAttribute>().DefaultKeyCodes.ToArray();
-                SetKeyBinding(fieldInfo, defaultValues);
+                SetKeyBinding(fieldInfo, fieldInfo.GetCustomAttribute<KeyBindingAttribute>().DefaultKeyCodes.ToArray());
             }
         }
     }
